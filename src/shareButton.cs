@@ -27,6 +27,11 @@ public class shareButton : MonoBehaviour
         StartCoroutine(TakeScreenshotAndShareTwitter());
     }
 
+    public void SaveToGallery()
+    {
+        StartCoroutine(TakeScreenShot());
+    }
+
     private IEnumerator TakeScreenshotAndShare()
     {
         // ReadPixels reads the current render target, so capture waits for the frame to finish
