@@ -25,8 +25,7 @@ public static class Commands
         }
         catch (Exception e)
         {
-            if (e is TargetInvocationException) e = e.InnerException;
-            Console.WriteLine(e.GetType().Name + ": " + e.Message);
+            Engine.Log(e is TargetInvocationException ? e.InnerException : e);
         }
     }
 

@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static bool loading;
         static int frame;
         static double time;
-        static List<(MonoBehaviour owner, IEnumerator routine, double due, int frame)> waiting = new();
+        static readonly List<(MonoBehaviour owner, IEnumerator routine, double due, int frame)> waiting = new();
         static List<(MonoBehaviour owner, IEnumerator routine)> endOfFrame = new();
 
         /// <summary>Calls a message (a method without parameters) by name; logs what it throws.</summary>
@@ -29,7 +29,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Log(e.InnerException); }
         }
 
-        static void Log(Exception e) => Console.WriteLine(e.GetType().Name + ": " + e.Message);
+        public static void Log(Exception e) => Console.WriteLine(e.GetType().Name + ": " + e.Message);
 
         internal static void Awake(GameObject gameObject)
         {
@@ -83,15 +83,14 @@ namespace UnityEngine
             time = frame * (double)Time.deltaTime;
             var behaviours = objects.ToList().SelectMany(o => o.components).OfType<Behaviour>().ToList();
             bool Runs(Behaviour b) => b.enabled && b.gameObject.activeSelf && !b.destroyed;
-            foreach (var behaviour in behaviours.Where(b => !b.started))
+            foreach (var behaviour in behaviours.Where(b => !b.started && Runs(b)))
             {
-                if (!Runs(behaviour)) continue;
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
             foreach (var behaviour in behaviours.Where(Runs)) Send(behaviour, "Update");
             var due = waiting.Where(w => w.frame < frame && w.due <= time).ToList();
-            waiting = waiting.Except(due).ToList();
+            waiting.RemoveAll(due.Contains);
             foreach (var (owner, routine, _, _) in due) Step(owner, routine);
             var ending = endOfFrame;
             endOfFrame = new();
