@@ -11,6 +11,13 @@ public class VuforiaFocus : MonoBehaviour
         vuforia.RegisterVuforiaStartedCallback(OnVuforiaStarted);
         vuforia.RegisterOnPauseCallback(OnPaused);
     }
+
+    void OnDestroy()
+    {
+        VuforiaARController vuforia = VuforiaARController.Instance;
+        vuforia.UnregisterVuforiaStartedCallback(OnVuforiaStarted);
+        vuforia.UnregisterOnPauseCallback(OnPaused);
+    }
     #endregion // MONOBEHAVIOUR_PUBLIC_METHODS
 
 

@@ -106,17 +106,17 @@ public class spherePose : MonoBehaviour
     {
         float x, y, z = 0;
         CultureInfo Ci = new CultureInfo("en-US");
-        x = float.Parse(positionXInput.text.Replace(',', '.'), Ci);
-        y = float.Parse(positionYInput.text.Replace(',', '.'), Ci);
-        z = float.Parse(positionZInput.text.Replace(',', '.'), Ci);
+        float.TryParse(positionXInput.text.Replace(',', '.'), NumberStyles.Float, Ci, out x);
+        float.TryParse(positionYInput.text.Replace(',', '.'), NumberStyles.Float, Ci, out y);
+        float.TryParse(positionZInput.text.Replace(',', '.'), NumberStyles.Float, Ci, out z);
         float x_r, y_r, z_r = 0;
 
-        x_r = float.Parse(rotationXInput.text.Replace(',', '.'), Ci);
-        y_r = float.Parse(rotationYInput.text.Replace(',', '.'), Ci);
-        z_r = float.Parse(rotationZInput.text.Replace(',', '.'), Ci);
+        float.TryParse(rotationXInput.text.Replace(',', '.'), NumberStyles.Float, Ci, out x_r);
+        float.TryParse(rotationYInput.text.Replace(',', '.'), NumberStyles.Float, Ci, out y_r);
+        float.TryParse(rotationZInput.text.Replace(',', '.'), NumberStyles.Float, Ci, out z_r);
 
         float scale = 0.05f;
-        scale = float.Parse(scaleInput.text.Replace(',', '.'), Ci);
+        if (float.TryParse(scaleInput.text.Replace(',', '.'), NumberStyles.Float, Ci, out float typedScale)) scale = typedScale;
 
 
 

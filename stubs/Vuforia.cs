@@ -32,6 +32,8 @@ namespace Vuforia
 
         public void RegisterVuforiaStartedCallback(Action callback) => started += callback;
         public void RegisterOnPauseCallback(Action<bool> callback) => paused += callback;
+        public void UnregisterVuforiaStartedCallback(Action callback) => started -= callback;
+        public void UnregisterOnPauseCallback(Action<bool> callback) => paused -= callback;
 
         /// <summary>The host starts the camera, pauses or resumes the app.</summary>
         public void StartCamera() => started?.Invoke();
