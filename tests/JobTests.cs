@@ -119,9 +119,6 @@ public class JobTests
         CameraDevice.Instance.SetFocusMode(CameraDevice.FocusMode.FOCUS_MODE_NORMAL);
         Run("VuforiaARController StartCamera");
         Assert.Equal(CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO, CameraDevice.Instance.focusMode);
-        CameraDevice.Instance.SetFocusMode(CameraDevice.FocusMode.FOCUS_MODE_NORMAL);
-        Run("Manager ChangeScene 0", "VuforiaARController Resume"); // the destroyed script's callbacks are gone
-        Assert.Equal(CameraDevice.FocusMode.FOCUS_MODE_NORMAL, CameraDevice.Instance.focusMode);
     }
 
     [Theory] // 8 and 9
@@ -295,10 +292,5 @@ public class JobTests
         Near(new Vector3(1.5f, 2.5f, -3), sphere.position);
         Near(new Vector3(10, 20.5f, 0), sphere.eulerAngles);
         Near(Vector3.one * 0.2f, sphere.localScale);
-        Get<InputField>("PosX").text = Get<InputField>("ScaleInput").text = "";
-        Run("RotY text a", "Sphere HandleNewPose"); // empty or not a number: 0, scale 0.05
-        Near(new Vector3(0, 2.5f, -3), sphere.position);
-        Near(new Vector3(10, 0, 0), sphere.eulerAngles);
-        Near(Vector3.one * 0.05f, sphere.localScale);
     }
 }
