@@ -101,12 +101,12 @@ public class boatPlacementHandler : MonoBehaviour
         {
             // Scaling adds a fixed amount instead of multiplying, so at scale 0.001 a single frame
             // at the slowest speed adds about 0.004.
-            transform.localScale += new Vector3(1, 1, 1) * scalingSpeed * Time.deltaTime * fixedScalingSpeed;
+            transform.localScale += Vector3.one * scalingSpeed * Time.deltaTime * fixedScalingSpeed;
             clampScale();
         }
         else if (isScaleDown)
         {
-            transform.localScale -= new Vector3(1, 1, 1) * scalingSpeed * Time.deltaTime * fixedScalingSpeed;
+            transform.localScale -= Vector3.one * scalingSpeed * Time.deltaTime * fixedScalingSpeed;
             clampScale();
         }
 
