@@ -66,11 +66,11 @@ public class TimeHandler : MonoBehaviour
     /// Sets the directional light and the ambient colours together, so one preset defines the whole
     /// mood.
     /// </summary>
-    private void HandleLight(LightSettingStruct newParam)
+    private void HandleLight(LightSettingStruct preset)
     {
-       DirLight.intensity = newParam.DirectionalIntensity;
-       RenderSettings.ambientLight = newParam.SkyColor;
-       RenderSettings.ambientEquatorColor = newParam.EquatorColor;
+       DirLight.intensity = preset.DirectionalIntensity;
+       RenderSettings.ambientLight = preset.SkyColor;
+       RenderSettings.ambientEquatorColor = preset.EquatorColor;
     }
 
 }
