@@ -83,9 +83,9 @@ namespace UnityEngine
             time = frame * (double)Time.deltaTime;
             var behaviours = objects.ToList().SelectMany(o => o.components).OfType<Behaviour>().ToList();
             bool Runs(Behaviour b) => b.enabled && b.gameObject.activeSelf && !b.destroyed;
-            foreach (var behaviour in behaviours.Where(b => !b.started && Runs(b)))
+            foreach (var behaviour in behaviours.Where(b => !b.hasStarted && Runs(b)))
             {
-                behaviour.started = true;
+                behaviour.hasStarted = true;
                 Send(behaviour, "Start");
             }
             foreach (var behaviour in behaviours.Where(Runs)) Send(behaviour, "Update");
@@ -163,7 +163,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        internal bool started;
+        internal bool hasStarted;
         public bool enabled = true;
     }
 
